@@ -104,7 +104,7 @@ namespace Mercury.Tools.MercuryParser
                 using (var parser = new RewriteRulesParser<Object>(intrules, parserGrammar.Epsilon, BasicActions<Object>.GetAllActions(), BasicActions<Object>.GetAliases()))
                     interpreter = new Interpreter<Object>(parser.GetRules());
 
-            analyzer = new Analyser<Object>(new Tokenizer(), stringScanner, new ChartParser(parserGrammar), interpreter);
+            analyzer = new Analyser<Object, Object>(new Tokenizer(), stringScanner, new ChartParser(parserGrammar), interpreter);
         }
 
         private static void ShowGrammar(Grammar grammar)
@@ -151,7 +151,7 @@ namespace Mercury.Tools.MercuryParser
             } else
             {
                 System.Console.WriteLine("Reason:           {0}", result.FailReason);
-                if (result.FailReason == FailReason.InterpreterFail)
+                if (result.FailReason == AnalyserFailReason.InterpreterFail)
                     System.Console.WriteLine("Message:          {0}", result.Exception.Message);
             }
         }
@@ -224,11 +224,10 @@ namespace Mercury.Tools.MercuryParser
             }
             var result = analyzer.Analyze(sb.ToString());
             // An analysis exception ends output here, so none of the requested sections is
-            // printed.
+            // printed; Main reports it and exits with code 2.
             if (result.Exception != null)
             {
-                System.Console.Error.WriteLine("MercuryParser: {0}", result.Exception.Message);
-                return;
+                throw result.Exception;
             }
             if (options.HasFlag(ProgramOptions.ShowChart))
             {
@@ -457,7 +456,7 @@ namespace Mercury.Tools.MercuryParser
                     case "/t": case "/trees": case "-t": case "--trees":
                         options |= ProgramOptions.ShowTrees;
                         break;
-                    case "/i": case "/interpretations": case "-i": case "--interpretations":
+                    case "/i": case "/interpret": case "/interpretations": case "-i": case "--interpretations":
                         options |= ProgramOptions.ShowIntrp;
                         break;
                     case "/g": case "/grammar": case "-g": case "--grammar":
@@ -488,7 +487,7 @@ namespace Mercury.Tools.MercuryParser
             // Exactly Interactive and nothing else starts the prompt; any grammar, actions or
             // output flag given along with /interactive falls through to the invalid-options
             // branch.
-            if (options == ProgramOptions.Interactive)
+            if (options == ProgramOptions.Interactive && grammarFile == null && actionsFile == null)
             {
                 Interactive();
             } else

@@ -1,4 +1,4 @@
-using Context;
+using static MQNLParser.Context;
 using Mercury.Interpreting;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
@@ -140,6 +140,10 @@ namespace MQNLParser
         public class BuilderAction : InterpreterAction<QueryBuilderElement, QueryBuilderElement>
         {
             internal FSharpFunc<string[], QueryBuilderElement> f;
+            public BuilderAction(string name, ArgumentType argType, FSharpFunc<string[], QueryBuilderElement> f) : base(name, argType)
+            {
+                this.f = f;
+            }
             /// <summary>
             /// Passes the given names as an array to f, which is set per instance, for example to
             /// build atoms or residues.
@@ -439,6 +443,10 @@ namespace MQNLParser
         internal sealed class FromValueClosure
         {
             public FromValueClosure() { }
+            internal object Invoke(QueryBuilderElement arg)
+            {
+                return ((QueryBuilderValue)arg).Value;
+            }
         }
 
         [CompilationMapping(SourceConstructFlags.Closure)]

@@ -13,7 +13,7 @@ namespace MQNLParser
         /// including the symbol counter, can be copied along with the interpreter state.
         /// </summary>
         [Serializable]
-        public class QueryContext<T> : InterpreterContext<T> where T : class
+        public class BinderContext<T> : InterpreterContext<T> where T : class
         {
             internal int symbolCnt;
             public int SymbolCnt
@@ -36,6 +36,8 @@ namespace MQNLParser
                     this.symbol = value;
                 }
             }
+
+            internal Microsoft.FSharp.Collections.FSharpList<QueryBuilderSymbol> symbols = Microsoft.FSharp.Collections.FSharpList<QueryBuilderSymbol>.Empty;
 
             internal int intA;
             public int IntA
@@ -60,16 +62,29 @@ namespace MQNLParser
             }
 
             /// <summary>
-            /// Replaces the current symbol with a new one whose name is unique within this context.
-            /// With SymbolCnt at 0, successive calls produce "m0", then "m1", and so on.
+            /// Pushes a new symbol, which becomes the current one, whose name is unique within this
+            /// context. With SymbolCnt at 0, successive calls produce "m0", then "m1", and so on.
             /// </summary>
             public void PushSymbol()
             {
                 this.Symbol = new QueryBuilderSymbol();
                 this.Symbol.Name = "m" + this.SymbolCnt.ToString();
+                this.symbols = Microsoft.FSharp.Collections.FSharpList<QueryBuilderSymbol>.Cons(this.Symbol, this.symbols);
                 // The counter is incremented only after the name has been taken from it, so the
                 // first symbol gets the counter's starting value.
                 this.SymbolCnt = this.SymbolCnt + 1;
+            }
+
+            /// <summary>
+            /// Pops the most recently pushed symbol; the symbol pushed before it becomes the
+            /// current one again. Throws when no symbol is pushed.
+            /// </summary>
+            public QueryBuilderSymbol PopSymbol()
+            {
+                QueryBuilderSymbol top = this.symbols.Head;
+                this.symbols = this.symbols.Tail;
+                this.Symbol = this.symbols.IsEmpty ? null : this.symbols.Head;
+                return top;
             }
         }
     }

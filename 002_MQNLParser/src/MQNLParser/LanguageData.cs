@@ -383,6 +383,11 @@ namespace MQNLParser
             internal FromValue()
             {
             }
+            
+            public override object Invoke(global::WebChemistry.MotiveQuery.Core.QueryBuilderElement x)
+            {
+                return ((global::WebChemistry.MotiveQuery.Core.QueryBuilderValue)x).Value;
+            }
         }
         
         /// <summary>

@@ -19,7 +19,7 @@ namespace MQNLParser
             // and no per-item line is printed.
             var nInterpretations = result.Interpretations == null ? 0 : result.Interpretations.Count;
 
-            if (result.Status == Mercury.AnalyserStatus.Completed)
+            if (result.Status == Mercury.AnalyserStatus.Accept)
             {
                 Console.WriteLine();
 

@@ -20,7 +20,7 @@ public static partial class Scanners
 // atom table or the query.
 return ((Mercury.Nucleus.Collections.ListMultiDictionary<string, string>)scanner.data).Add(scanner.tl(k), scanner.tl(v));
 }
-  internal static void AddAtom(MQNLParser.Scanners.AtomNameScanner scanner, global::FSharp.Data.Runtime.XmlElement atom)
+  internal static void AddAtom(MQNLParser.Scanners.AtomNameScanner scanner, global::FSharp.Data.Runtime.BaseTypes.XmlElement atom)
 {
 FSharpOption<string> nameAttribute;
 string name;
@@ -29,7 +29,7 @@ nameAttribute = global::FSharp.Data.Runtime.XmlRuntime.TryGetAttribute(atom, "Na
 name = global::FSharp.Data.Runtime.TextRuntime.GetNonOptionalValue<string>("Attribute Name", global::FSharp.Data.Runtime.TextRuntime.ConvertString(nameAttribute), nameAttribute);
 // The canonical name is listed first among its own aliases, so typing the name itself also
 // resolves; each alias maps back to that name.
-FSharpList<string> aliases = FSharpList<string>.Cons(name, ArrayModule.ToList<string>(global::FSharp.Data.Runtime.XmlRuntime.ConvertArray<string>(atom, "String", new Func<global::FSharp.Data.Runtime.XmlElement, string>(ElementValue))));
+FSharpList<string> aliases = FSharpList<string>.Cons(name, ArrayModule.ToList<string>(global::FSharp.Data.Runtime.XmlRuntime.ConvertArray<string>(atom, "String", new Func<global::FSharp.Data.Runtime.BaseTypes.XmlElement, string>(ElementValue))));
 foreach (string alias in aliases)
 {
 AddAtomName(scanner, alias, name);
@@ -41,7 +41,7 @@ AddAtomName(scanner, alias, name);
 // "Ca".
 return char.ToUpper(s[0]).ToString() + new string(Enumerable.ToArray(Enumerable.Skip(s, 1)));
 }
-  internal static string ElementValue(global::FSharp.Data.Runtime.XmlElement arg)
+  internal static string ElementValue(global::FSharp.Data.Runtime.BaseTypes.XmlElement arg)
 {
 FSharpOption<string> value;
 value = global::FSharp.Data.Runtime.XmlRuntime.TryGetValue(arg);
@@ -54,6 +54,15 @@ return global::FSharp.Data.Runtime.TextRuntime.GetNonOptionalValue<string>("Valu
 public class AtomNameScanner : Mercury.Syntax.IScanner
 {
     internal Mercury.Nucleus.Collections.UniqueListMultiDictionary<string, string> data;
+  public AtomNameScanner()
+{
+// Loads the atom table shipped with this assembly.
+this.data = new Mercury.Nucleus.Collections.UniqueListMultiDictionary<string, string>();
+foreach (global::FSharp.Data.Runtime.BaseTypes.XmlElement atom in Scanners.AtomTable())
+{
+Scanners.AddAtom(this, atom);
+}
+}
   [global::Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new[] { 1, 1 })]
   internal Mercury.Syntax.Rule mkrule(string l, string r)
 {

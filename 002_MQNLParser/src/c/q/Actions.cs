@@ -30,29 +30,29 @@ namespace c.q
         /// Conversions between plain objects and query builder elements. A grammar rule needs one
         /// of these wherever a raw parsed value must be used as a query element, or the reverse.
         /// </summary>
-        internal static readonly ConvertAction<QueryBuilderElement, object, QueryBuilderElement> ToQBV = new ConvertAction<QueryBuilderElement, object, QueryBuilderElement>("ToQBV", new Func<object, QueryBuilderElement>(new MQNLParser.Actions.au().Invoke), default(ArgumentType));
-        internal static readonly ConvertAction<QueryBuilderElement, QueryBuilderElement, object> FromQBV = new ConvertAction<QueryBuilderElement, QueryBuilderElement, object>("FromQBV", new Func<QueryBuilderElement, object>(new MQNLParser.Actions.av().Invoke), default(ArgumentType));
+        internal static readonly ConvertAction<QueryBuilderElement, object, QueryBuilderElement> ToQBV = new ConvertAction<QueryBuilderElement, object, QueryBuilderElement>("ToQBV", new Func<object, QueryBuilderElement>(new MQNLParser.Actions.ToValueClosure().Invoke), default(ArgumentType));
+        internal static readonly ConvertAction<QueryBuilderElement, QueryBuilderElement, object> FromQBV = new ConvertAction<QueryBuilderElement, QueryBuilderElement, object>("FromQBV", new Func<QueryBuilderElement, object>(new MQNLParser.Actions.FromValueClosure().Invoke), default(ArgumentType));
         /// <summary>
         /// Turns a QueryBuilderValue into an element through an "or" combination.
         /// </summary>
-        internal static readonly ConvertAction<QueryBuilderElement, QueryBuilderValue, QueryBuilderElement> QBEOr = new ConvertAction<QueryBuilderElement, QueryBuilderValue, QueryBuilderElement>("QBEOr", new Func<QueryBuilderValue, QueryBuilderElement>(new MQNLParser.Actions.aw().Invoke), default(ArgumentType));
+        internal static readonly ConvertAction<QueryBuilderElement, QueryBuilderValue, QueryBuilderElement> QBEOr = new ConvertAction<QueryBuilderElement, QueryBuilderValue, QueryBuilderElement>("QBEOr", new Func<QueryBuilderValue, QueryBuilderElement>(new MQNLParser.Actions.ValueToElementClosure().Invoke), default(ArgumentType));
         /// <summary>
         /// Combines two arbitrary values into one, so that two-part arguments can pass through a
         /// single argument slot.
         /// </summary>
-        internal static readonly OperationAction<QueryBuilderElement, object, object> Tuple = new OperationAction<QueryBuilderElement, object, object>("Tuple", new Func<object, object, object>(new MQNLParser.Actions.ax().Invoke), default(ArgumentType));
+        internal static readonly OperationAction<QueryBuilderElement, object, object> Tuple = new OperationAction<QueryBuilderElement, object, object>("Tuple", new Func<object, object, object>(new MQNLParser.Actions.TupleClosure().Invoke), default(ArgumentType));
 
         /// <summary>
         /// ArgumentType.AllowNull lets this builder run when its argument is null, so the "Atoms"
         /// selection works without a qualifier.
         /// </summary>
-        internal static readonly MQNLParser.Actions.BuilderAction Atoms = new MQNLParser.Actions.BuilderAction("Atoms", ArgumentType.AllowNull, new MQNLParser.Actions.ay());
+        internal static readonly MQNLParser.Actions.BuilderAction Atoms = new MQNLParser.Actions.BuilderAction("Atoms", ArgumentType.AllowNull, new MQNLParser.Actions.AtomsFunc());
 
         /// <summary>
         /// Accepts a null argument in the same way as Atoms, so a bare "Residues" selection is
         /// allowed.
         /// </summary>
-        internal static readonly MQNLParser.Actions.BuilderAction Residues = new MQNLParser.Actions.BuilderAction("Residues", ArgumentType.AllowNull, new MQNLParser.Actions.az());
+        internal static readonly MQNLParser.Actions.BuilderAction Residues = new MQNLParser.Actions.BuilderAction("Residues", ArgumentType.AllowNull, new MQNLParser.Actions.ResiduesFunc());
 
         internal static readonly MQNLParser.Actions.AminoAcidAction AminoAcid = new MQNLParser.Actions.AminoAcidAction();
         internal static readonly MQNLParser.Actions.AtomIdRangeAction AtomIdRange = new MQNLParser.Actions.AtomIdRangeAction();
@@ -63,7 +63,7 @@ namespace c.q
         /// <summary>
         /// Binary operation that takes two query elements and produces a third one from them.
         /// </summary>
-        internal static readonly OperationAction<QueryBuilderElement, QueryBuilderElement, QueryBuilderElement> Inside = new OperationAction<QueryBuilderElement, QueryBuilderElement, QueryBuilderElement>("Inside", new Func<QueryBuilderElement, QueryBuilderElement, QueryBuilderElement>(new MQNLParser.Actions.ba().Invoke), default(ArgumentType));
+        internal static readonly OperationAction<QueryBuilderElement, QueryBuilderElement, QueryBuilderElement> Inside = new OperationAction<QueryBuilderElement, QueryBuilderElement, QueryBuilderElement>("Inside", new Func<QueryBuilderElement, QueryBuilderElement, QueryBuilderElement>(new MQNLParser.Actions.InsideClosure().Invoke), default(ArgumentType));
         internal static readonly MQNLParser.Actions.CompareAction Compare = new MQNLParser.Actions.CompareAction();
         internal static readonly MQNLParser.Actions.CountLambdaAction CountLambda = new MQNLParser.Actions.CountLambdaAction();
         internal static readonly MQNLParser.Actions.TunnelsAction Tunnels = new MQNLParser.Actions.TunnelsAction();
