@@ -44,6 +44,8 @@ namespace Mercury.Tools.PerfWrapper {
 
         private static double Time (IPerfModule module) {
             module.Initialize ();
+            // One untimed run first, so compiling the code on first use is left out.
+            module.Execute ();
             var watch = Stopwatch.StartNew ();
             for (int i = 0; i < Iterations; ++i) module.Execute ();
             return watch.Elapsed.TotalMilliseconds / Iterations;

@@ -6,7 +6,6 @@ using Mercury.Syntax;
 using System;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Xunit;
 
 namespace Mercury.Tests
@@ -18,7 +17,7 @@ namespace Mercury.Tests
     {
         private static RewriteRuleCollection<object> Rules(string text)
         {
-            using (var parser = new RewriteRulesParser<object>(new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(text))), new Symbol("ε"),
+            using (var parser = new RewriteRulesParser<object>(Runner.Reader(text), new Symbol("ε"),
                 BasicActions<object>.GetAllActions(), BasicActions<object>.GetAliases()))
                 return parser.GetRules();
         }

@@ -4,7 +4,6 @@ using Mercury.Syntax;
 using System;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Xunit;
 
 namespace Mercury.Tests
@@ -16,7 +15,7 @@ namespace Mercury.Tests
     {
         internal static Grammar Read(string text)
         {
-            using (var parser = new GrammarParser(new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(text)))))
+            using (var parser = new GrammarParser(Runner.Reader(text)))
                 return parser.GetBuilder().GetGrammar();
         }
 

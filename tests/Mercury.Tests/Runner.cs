@@ -25,6 +25,9 @@ namespace Mercury.Tests
             }
         }
 
+        /// <summary>A reader over the text, as the file readers take it.</summary>
+        public static StreamReader Reader(string text) => new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(text)));
+
         /// <summary>Writes a file into a new temporary folder and gives its path.</summary>
         public static string File(string name, string text)
         {
