@@ -308,7 +308,7 @@ namespace Mercury.Syntax
 
             private void Add(Rule rule, int dot, int start, int end, Symbol terminal, Edge previous, Edge child)
             {
-                var key = (rule, dot, start, rule == null ? start : end);
+                var key = (rule, dot, start, end);
                 if (!known.TryGetValue(key, out var e))
                 {
                     known.Add(key, e = new Edge(rule, dot, start, end, terminal));
