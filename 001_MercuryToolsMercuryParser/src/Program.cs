@@ -274,8 +274,10 @@ namespace Mercury.Tools.MercuryParser
                     System.Console.Write(analyzer.Interpreter == null ? "Parse" : "Interpret");
                 System.Console.Write("> ");
                 var input = System.Console.ReadLine();
-                // Blank or whitespace-only lines, and end of input where ReadLine returns null,
-                // are ignored without analysing and without a separator line.
+                // End of input, where ReadLine returns null, ends the session as :q does.
+                if (input == null) return;
+                // Blank or whitespace-only lines are ignored without analysing and without a
+                // separator line.
                 if (!String.IsNullOrWhiteSpace(input))
                 {
                     // Commands are recognised by the first non-blank character, so leading spaces

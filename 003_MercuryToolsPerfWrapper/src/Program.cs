@@ -53,9 +53,7 @@ namespace Mercury.Tools.PerfWrapper {
             // = 500000 this gives 250000 * 100 / 500000 = 50.
             int perc = (c + 1) * 100 / count;
             var elapsed = watch.Elapsed - start;
-            // Hours and whole days are dropped, so after an hour of running the elapsed figure
-            // wraps back to zero.
-            long selapsed = ((elapsed.Minutes * 60 + elapsed.Seconds) * 1000 + elapsed.Milliseconds);
+            long selapsed = (long)elapsed.TotalMilliseconds;
             // Linear extrapolation: with c = 100 after 2000 ms and count = 500000, the estimate is
             // 500000 * 2000 / 100 - 2000 = 9998000 ms. At c = 0 the estimate is zero to avoid
             // dividing by zero.

@@ -111,6 +111,7 @@ namespace Mercury.Tests
             Assert.Contains("Derivation trees:        2", output);
             Assert.Contains("Interpretations:         2", output);
             Assert.Contains("Result:           Reject\nReason:           ParserReject", output);
+            Assert.Equal(0, Parser(":l " + Grammar + "\n1 + 2\n").Code);
         }
 
         [Fact]

@@ -19,9 +19,9 @@ namespace Mercury.Tests
                 var error = p.StandardError.ReadToEndAsync();
                 p.StandardInput.Write(input);
                 p.StandardInput.Close();
-                var output = p.StandardOutput.ReadToEnd();
+                var output = p.StandardOutput.ReadToEndAsync();
                 if (!p.WaitForExit(120000)) { p.Kill(); throw new TimeoutException(program + " did not end"); }
-                return (p.ExitCode, output.Replace("\r", ""), error.Result.Replace("\r", ""));
+                return (p.ExitCode, output.Result.Replace("\r", ""), error.Result.Replace("\r", ""));
             }
         }
 

@@ -41,10 +41,9 @@ namespace MQNLParser
                     Console.WriteLine("         @ {0}", iex.Message);
                     iex = iex.InnerException;
                 }
+                return 1;
             }
 
-            // Zero is returned even after an exception, so callers cannot tell failure from
-            // success by exit code.
             return 0;
         }
     }

@@ -39,7 +39,7 @@ AddAtomName(scanner, alias, name);
 {
 // Throws on an empty string because s[0] is read. Only the first character changes: "ca" becomes
 // "Ca".
-return char.ToUpper(s[0]).ToString() + new string(Enumerable.ToArray(Enumerable.Skip(s, 1)));
+return char.ToUpperInvariant(s[0]).ToString() + new string(Enumerable.ToArray(Enumerable.Skip(s, 1)));
 }
   internal static string ElementValue(global::FSharp.Data.Runtime.BaseTypes.XmlElement arg)
 {
@@ -80,9 +80,8 @@ System.Collections.Generic.IEnumerable<Mercury.Syntax.Rule>  Mercury.Syntax.ISca
 {
 foreach (Mercury.Scanning.Token token in tokens)
 {
-// Culture-sensitive ToLower here versus ToLowerInvariant in tl can disagree under some cultures,
-// so a stored key might not match.
-string tokval = token.Value.ToLower();
+// Lowered as tl lowers the stored keys, so a lookup matches under any culture.
+string tokval = this.tl(token.Value);
 System.Collections.Generic.IReadOnlyList<string> v = null;
 if (((Mercury.Nucleus.Collections.ListMultiDictionary<string, string>)this.data).TryGetValue(tokval, out v))
 {
@@ -112,7 +111,7 @@ public partial class ResidueNameScanner : Mercury.Syntax.IScanner
 {
 foreach (Mercury.Scanning.Token token in tokens)
 {
-string tokval = token.Value.ToLower();
+string tokval = token.Value.ToLowerInvariant();
 // Only "his" and "cys" are recognised; other words produce no rules.
 if (string.Equals(tokval, "his"))
 {
