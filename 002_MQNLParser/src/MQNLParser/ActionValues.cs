@@ -8,35 +8,35 @@ namespace MQNLParser
 {
     public static partial class Actions
     {
-        // The values of the properties: the actions that c.q.Actions creates once.
-        internal static readonly InterpreterAction<QueryBuilderElement> evAction = global::c.q.Actions.Eval;
-        internal static readonly InterpreterAction<QueryBuilderElement> failAction = global::c.q.Actions.Fail;
-        internal static readonly InterpreterAction<QueryBuilderElement> traceAction = global::c.q.Actions.Trace;
-        internal static readonly InterpreterAction<QueryBuilderElement> symbolAction = global::c.q.Actions.Symbol;
-        internal static readonly InterpreterAction<QueryBuilderElement> nameAction = global::c.q.Actions.Name;
-        internal static readonly InterpreterAction<QueryBuilderElement> strAction = global::c.q.Actions.String;
-        internal static readonly InterpreterAction<QueryBuilderElement> streeAction = global::c.q.Actions.SubTree;
-        internal static readonly InterpreterAction<QueryBuilderElement> parseiAction = global::c.q.Actions.ParseInteger;
-        internal static readonly InterpreterAction<QueryBuilderElement> parsedAction = global::c.q.Actions.ParseReal;
-        internal static readonly EnumFlattenAction efaAction = global::c.q.Actions.EnumFlatten;
-        internal static readonly ConvertAction<QueryBuilderElement, object, QueryBuilderElement> toqbvAction = global::c.q.Actions.ToQBV;
-        internal static readonly ConvertAction<QueryBuilderElement, QueryBuilderElement, object> fromqbvAction = global::c.q.Actions.FromQBV;
-        internal static readonly ConvertAction<QueryBuilderElement, QueryBuilderValue, QueryBuilderElement> qbeorAction = global::c.q.Actions.QBEOr;
-        internal static readonly OperationAction<QueryBuilderElement, object, object> tupAction = global::c.q.Actions.Tuple;
-        internal static readonly BuilderAction atomsAction = global::c.q.Actions.Atoms;
-        internal static readonly BuilderAction residAction = global::c.q.Actions.Residues;
-        internal static readonly AminoAcidAction aacidAction = global::c.q.Actions.AminoAcid;
-        internal static readonly AtomIdRangeAction aidrngAction = global::c.q.Actions.AtomIdRange;
-        internal static readonly AtomIdsAction atomidsAction = global::c.q.Actions.AtomIds;
-        internal static readonly FilterAction filterAction = global::c.q.Actions.Filter;
-        internal static readonly ExecuteIfAction executeifAction = global::c.q.Actions.ExecuteIf;
-        internal static readonly OperationAction<QueryBuilderElement, QueryBuilderElement, QueryBuilderElement> insideAction = global::c.q.Actions.Inside;
-        internal static readonly CompareAction compareAction = global::c.q.Actions.Compare;
-        internal static readonly CountLambdaAction cntlmbAction = global::c.q.Actions.CountLambda;
-        internal static readonly TunnelsAction tunnelsAction = global::c.q.Actions.Tunnels;
-        internal static readonly HasAllAuthorsAction allauthAction = global::c.q.Actions.HasAllAuthors;
-        internal static readonly ConstantAction<QueryBuilderElement, QueryBuilderElement> parentAction = global::c.q.Actions.ParentMotive;
-        internal static readonly RangeAction rangeAction = global::c.q.Actions.Range;
+        // The values of the properties: the actions that StartupCode.Actions creates once.
+        internal static readonly InterpreterAction<QueryBuilderElement> evAction = global::StartupCode.Actions.Eval;
+        internal static readonly InterpreterAction<QueryBuilderElement> failAction = global::StartupCode.Actions.Fail;
+        internal static readonly InterpreterAction<QueryBuilderElement> traceAction = global::StartupCode.Actions.Trace;
+        internal static readonly InterpreterAction<QueryBuilderElement> symbolAction = global::StartupCode.Actions.Symbol;
+        internal static readonly InterpreterAction<QueryBuilderElement> nameAction = global::StartupCode.Actions.Name;
+        internal static readonly InterpreterAction<QueryBuilderElement> strAction = global::StartupCode.Actions.String;
+        internal static readonly InterpreterAction<QueryBuilderElement> streeAction = global::StartupCode.Actions.SubTree;
+        internal static readonly InterpreterAction<QueryBuilderElement> parseiAction = global::StartupCode.Actions.ParseInteger;
+        internal static readonly InterpreterAction<QueryBuilderElement> parsedAction = global::StartupCode.Actions.ParseReal;
+        internal static readonly EnumFlattenAction efaAction = global::StartupCode.Actions.EnumFlatten;
+        internal static readonly ConvertAction<QueryBuilderElement, object, QueryBuilderElement> toqbvAction = global::StartupCode.Actions.ToQBV;
+        internal static readonly ConvertAction<QueryBuilderElement, QueryBuilderElement, object> fromqbvAction = global::StartupCode.Actions.FromQBV;
+        internal static readonly ConvertAction<QueryBuilderElement, QueryBuilderValue, QueryBuilderElement> qbeorAction = global::StartupCode.Actions.QBEOr;
+        internal static readonly OperationAction<QueryBuilderElement, object, object> tupAction = global::StartupCode.Actions.Tuple;
+        internal static readonly BuilderAction atomsAction = global::StartupCode.Actions.Atoms;
+        internal static readonly BuilderAction residAction = global::StartupCode.Actions.Residues;
+        internal static readonly AminoAcidAction aacidAction = global::StartupCode.Actions.AminoAcid;
+        internal static readonly AtomIdRangeAction aidrngAction = global::StartupCode.Actions.AtomIdRange;
+        internal static readonly AtomIdsAction atomidsAction = global::StartupCode.Actions.AtomIds;
+        internal static readonly FilterAction filterAction = global::StartupCode.Actions.Filter;
+        internal static readonly ExecuteIfAction executeifAction = global::StartupCode.Actions.ExecuteIf;
+        internal static readonly OperationAction<QueryBuilderElement, QueryBuilderElement, QueryBuilderElement> insideAction = global::StartupCode.Actions.Inside;
+        internal static readonly CompareAction compareAction = global::StartupCode.Actions.Compare;
+        internal static readonly CountLambdaAction cntlmbAction = global::StartupCode.Actions.CountLambda;
+        internal static readonly TunnelsAction tunnelsAction = global::StartupCode.Actions.Tunnels;
+        internal static readonly HasAllAuthorsAction allauthAction = global::StartupCode.Actions.HasAllAuthors;
+        internal static readonly ConstantAction<QueryBuilderElement, QueryBuilderElement> parentAction = global::StartupCode.Actions.ParentMotive;
+        internal static readonly RangeAction rangeAction = global::StartupCode.Actions.Range;
 
         internal static QueryBuilderElement FilterQuery(QueryBuilderElement query, QueryBuilderLambdaBody lambda)
         {

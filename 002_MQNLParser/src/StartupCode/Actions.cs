@@ -3,7 +3,7 @@ using Mercury.Interpreting;
 using System;
 using WebChemistry.MotiveQuery.Core;
 
-namespace c.q
+namespace StartupCode
 {    
     /// <summary>
     /// Registry of the named actions the natural-language query interpreter can invoke. Each field

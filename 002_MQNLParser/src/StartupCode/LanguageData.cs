@@ -6,6 +6,7 @@ namespace StartupCode
     using Mercury.Syntax;
     using Microsoft.FSharp.Collections;
     using MQNLParser;
+    using A = MQNLParser.Actions;
     using L = MQNLParser.LanguageData;
     using QBE = WebChemistry.MotiveQuery.Core.QueryBuilderElement;
     using Query = WebChemistry.MotiveQuery.Core.Query;
@@ -80,36 +81,36 @@ namespace StartupCode
 
         internal static readonly Grammar grammar = new Grammar(rules);
 
-        private static readonly ActionCall<QBE> fail = call(Actions.fail);
+        private static readonly ActionCall<QBE> fail = call(A.fail);
 
         /// <summary>
         /// The rewrite rules, in the order they are tried.
         /// </summary>
         internal static readonly RewriteRuleCollection<QBE> rwRules = ListModule.Fold(new L.AddRule(), new RewriteRuleCollectionBuilder<QBE>(), ListModule.Concat(list(
-            list(rule(pattern("Query", var("x")), call(Actions.qbeor, ev("x")))),
+            list(rule(pattern("Query", var("x")), call(A.qbeor, ev("x")))),
             L.enumFlatten("Motive", new L.EvaluateElement()),
             ListModule.Map(new EvalRule<QBE>(), list("Motive", "Basic", "Container")),
-            list(rule(pattern("Atom", any(), var("l"), any()), call(Actions.atoms, ev("l")))),
+            list(rule(pattern("Atom", any(), var("l"), any()), call(A.atoms, ev("l")))),
             L.enumFlattenE("@AtomName", new L.NameValue(), fail),
-            list(rule(pattern("Residue", any(), var("l"), any()), call(Actions.resid, ev("l")))),
+            list(rule(pattern("Residue", any(), var("l"), any()), call(A.resid, ev("l")))),
             L.enumFlattenE("@ResidueName", new L.NameValue(), fail),
             list(
-                rule(pattern("AminoAcid", any(), pattern("E_Enum@ResidueName", new Constant(SymbolType.Epsilon, FSharpList<Symbol>.Empty)), any()), call(Actions.aacid)),
-                rule(pattern("AminoAcid", any(), var("l"), any()), call(Actions.aacid, ev("l"))),
-                rule(pattern("AtomId", any(), any(), any(), var("l")), call(Actions.atomids, ev("l")))),
+                rule(pattern("AminoAcid", any(), pattern("E_Enum@ResidueName", new Constant(SymbolType.Epsilon, FSharpList<Symbol>.Empty)), any()), call(A.aacid)),
+                rule(pattern("AminoAcid", any(), var("l"), any()), call(A.aacid, ev("l"))),
+                rule(pattern("AtomId", any(), any(), any(), var("l")), call(A.atomids, ev("l")))),
             L.enumFlatten("Integral", new L.EvaluateVariable()),
             list(
-                rule(pattern("AtomRange", any(), any(), any(), var("r")), call(Actions.aidrng, ev("r"))),
-                rule(pattern("Range", word("from"), var("a"), word("to"), var("b")), call(Actions.range, call(Actions.fromqbv, ev("a")), call(Actions.fromqbv, ev("b")))),
-                rule(pattern("Range", word("from"), var("a")), call(Actions.range, call(Actions.fromqbv, ev("a")))),
-                rule(pattern("Inside", var("a"), any(), var("b")), call(Actions.inside, ev("a"), ev("b"))),
-                rule(pattern("Parent", new Wildcard()), call(Actions.parent)),
+                rule(pattern("AtomRange", any(), any(), any(), var("r")), call(A.aidrng, ev("r"))),
+                rule(pattern("Range", word("from"), var("a"), word("to"), var("b")), call(A.range, call(A.fromqbv, ev("a")), call(A.fromqbv, ev("b")))),
+                rule(pattern("Range", word("from"), var("a")), call(A.range, call(A.fromqbv, ev("a")))),
+                rule(pattern("Inside", var("a"), any(), var("b")), call(A.inside, ev("a"), ev("b"))),
+                rule(pattern("Parent", new Wildcard()), call(A.parent)),
                 // Filter(Residues(), m => cmp(Count(m, x), k)): the count pushes m, the filter pops it
-                rule(pattern("Filtered", any(), any(), any(), any(), var("c"), var("k"), var("x")), call(Actions.filter, call(Actions.resid, fail),
-                    call(Actions.compare, call(Actions.name, call(Actions.symbol, call(Actions.stree, ConstantParameter.IntegralParameter(0), new VariableParameter("c")))), call(Actions.cntlmb, ev("x")), ev("k")))),
-                rule(pattern("Tunnels", any(), any(), any(), var("a"), any(), var("b"), var("p")), call(Actions.tunnels, ev("a"), ev("b"), ev("p"))),
-                rule(pattern("Authored", var("m"), any(), var("s")), call(Actions.executeif, ev("m"), ev("s"))),
-                rule(pattern("Structure", any(), any(), any(), var("l")), call(Actions.allauth, ev("l")))),
+                rule(pattern("Filtered", any(), any(), any(), any(), var("c"), var("k"), var("x")), call(A.filter, call(A.resid, fail),
+                    call(A.compare, call(A.name, call(A.symbol, call(A.stree, ConstantParameter.IntegralParameter(0), new VariableParameter("c")))), call(A.cntlmb, ev("x")), ev("k")))),
+                rule(pattern("Tunnels", any(), any(), any(), var("a"), any(), var("b"), var("p")), call(A.tunnels, ev("a"), ev("b"), ev("p"))),
+                rule(pattern("Authored", var("m"), any(), var("s")), call(A.executeif, ev("m"), ev("s"))),
+                rule(pattern("Structure", any(), any(), any(), var("l")), call(A.allauth, ev("l")))),
             L.enumFlattenE("TParam", new L.StringTuple(), fail),
             L.enumFlatten("@Word", new L.SymbolValue()),
             Numerals.NumeralsData<QBE>.Actions(new L.ToValue(), new L.FromValue())))).GetRules();
