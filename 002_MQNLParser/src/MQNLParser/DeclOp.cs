@@ -1,72 +1,52 @@
 using System;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Linq;
+using Mercury.Scanning;
 using Mercury.Syntax;
 using Mercury.Interpreting;
 namespace MQNLParser
 {
+///EDSL operators for MQNL processing.
+[global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.Module)]
 public static partial class DeclOp
 {
 [global::System.Runtime.CompilerServices.SpecialName]
 [Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new[] { 1, 1 })]
-public static FSharpList<Mercury.Syntax.Rule> op_MinusMinusGreaterGreater(string x, FSharpList<FSharpList<string>> xss)
+public static FSharpList<Mercury.Syntax.Rule> op_MinusMinusMinusGreater(string x, FSharpList<string> xs)
 {
-// One rule for each inner list, in order; the list ["ε"] gives an empty production.
-return Microsoft.FSharp.Collections.ListModule.Concat<Mercury.Syntax.Rule>(Microsoft.FSharp.Collections.ListModule.Map<FSharpList<string>, FSharpList<Mercury.Syntax.Rule>>(new AlternativeRule(x), xss));
+// Builds a single rule whose right-hand side keeps the order of xs; an empty xs gives an empty
+// production.
+return Microsoft.FSharp.Collections.ListModule.OfArray<Mercury.Syntax.Rule>(new Mercury.Syntax.Rule[] {new Mercury.Syntax.Rule(new Mercury.Syntax.Symbol(x), Microsoft.FSharp.Collections.ListModule.Map<string,Mercury.Syntax.Symbol>(new RuleSymbolMapping(), xs))});
+}
+[global::System.Runtime.CompilerServices.SpecialName]
+public static Mercury.Interpreting.IElement op_BangTwiddleTwiddle(FSharpList<string> names)
+{
+// A constant's symbols keep the order of names.
+return new Mercury.Interpreting.Constant(Microsoft.FSharp.Collections.ListModule.Map<string,Mercury.Syntax.Symbol>(new ConstantSymbolMapping(), names));
 }
 [global::System.Runtime.CompilerServices.SpecialName]
 [Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new[] { 1, 1 })]
-public static Mercury.Interpreting.IElement op_AmpTwiddle(string name, string symbol)
+public static Mercury.Interpreting.IElement op_AmpTwiddleTwiddle(string name, FSharpList<string> names)
 {
-// The variable stands only for nodes of this grammar symbol.
-return new Mercury.Interpreting.Variable(name, Mercury.Syntax.SymbolType.NormalSymbol, FSharpList<Mercury.Syntax.Symbol>.Cons(new Mercury.Syntax.Symbol(symbol), FSharpList<Mercury.Syntax.Symbol>.Empty));
-}
-[global::System.Runtime.CompilerServices.SpecialName]
-[Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new[] { 1, 1 })]
-public static Mercury.Interpreting.ActionCall<T> op_HatBarLess<T>(Mercury.Interpreting.InterpreterAction<T> action, Mercury.Interpreting.IFormalParameter arg) where T : class
-{
-return new Mercury.Interpreting.ActionCall<T>(action, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(arg, FSharpList<Mercury.Interpreting.IFormalParameter>.Empty));
-}
-[Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new[] { 1, 1 })]
-public static FSharpList<Mercury.Syntax.Rule> lex(string x, FSharpList<string> words)
-{
-// One single-symbol rule x -> w for each word w.
-return op_MinusMinusGreaterGreater(x, Microsoft.FSharp.Collections.ListModule.Map<string, FSharpList<string>>(new SingleWord(), words));
-}
-public static Mercury.Syntax.Symbol sym(string word)
-{
-return new Mercury.Syntax.Symbol(word);
+// The variable is always typed as Terminal, whatever the mapped symbols are.
+return new Mercury.Interpreting.Variable(name, Mercury.Syntax.SymbolType.Terminal, Microsoft.FSharp.Collections.ListModule.Map<string,Mercury.Syntax.Symbol>(new FieldSymbolMapping(), names));
 }
 [global::System.Serializable]
-internal class AlternativeRule : FSharpFunc<FSharpList<string>, FSharpList<Mercury.Syntax.Rule>>
+internal partial class RuleSymbolMapping : FSharpFunc<string, Mercury.Syntax.Symbol>
 {
-public string x;
-internal AlternativeRule(string x) { this.x = x; }
-public override FSharpList<Mercury.Syntax.Rule> Invoke(FSharpList<string> xs)
-{
-return op_MinusMinusMinusGreater(this.x, xs);
-}
+internal RuleSymbolMapping() {}
 }
 [global::System.Serializable]
-internal class SingleWord : FSharpFunc<string, FSharpList<string>>
+internal partial class ConstantSymbolMapping : FSharpFunc<string, Mercury.Syntax.Symbol>
 {
-internal SingleWord() {}
-public override FSharpList<string> Invoke(string w)
-{
-return FSharpList<string>.Cons(w, FSharpList<string>.Empty);
+internal ConstantSymbolMapping() {}
 }
-}
-internal partial class RuleSymbolMapping
+[global::System.Serializable]
+internal partial class FieldSymbolMapping : FSharpFunc<string, Mercury.Syntax.Symbol>
 {
-public override Mercury.Syntax.Symbol Invoke(string x) { return new Mercury.Syntax.Symbol(x); }
-}
-internal partial class ConstantSymbolMapping
-{
-public override Mercury.Syntax.Symbol Invoke(string x) { return new Mercury.Syntax.Symbol(x); }
-}
-internal partial class FieldSymbolMapping
-{
-public override Mercury.Syntax.Symbol Invoke(string x) { return new Mercury.Syntax.Symbol(x); }
+internal FieldSymbolMapping() {}
 }
 }
 }

@@ -115,7 +115,7 @@ string tokval = token.Value.ToLowerInvariant();
 // Only "his" and "cys" are recognised; other words produce no rules.
 if (string.Equals(tokval, "his"))
 {
-// mkgrp is not shown in this file; it is assumed to come from another part of this partial class.
+// mkgrp is in the other part of this class, in Scanners.cs.
 foreach (Mercury.Syntax.Rule rule in this.mkgrp("HIS", tokval))
 {
 yield return rule;
