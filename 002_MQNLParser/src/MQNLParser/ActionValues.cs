@@ -43,9 +43,9 @@ namespace MQNLParser
             return QueryBuilder.Filter(query, lambda);
         }
 
-        internal static QueryBuilderElement ExecuteIfQuery(QueryBuilderElement str, QueryBuilderLambdaBody lambda)
+        internal static QueryBuilderElement ExecuteIfQuery(QueryBuilderElement query, QueryBuilderLambdaBody lambda)
         {
-            return QueryBuilder.ExecuteIf(str, lambda);
+            return QueryBuilder.ExecuteIf(query, lambda);
         }
 
         internal partial class QueryBuilderLambdaBody
@@ -62,9 +62,9 @@ namespace MQNLParser
 
         internal partial class ParamFolderFunc
         {
-            internal ParamFolderFunc(TunnelsAction @this)
+            internal ParamFolderFunc(TunnelsAction action)
             {
-                this.@this = @this;
+                this.action = action;
             }
         }
 

@@ -151,7 +151,6 @@ namespace MQNLParser
             public override QueryBuilderElement Evaluate(Argument[] args, RecursiveEval<QueryBuilderElement> eval, InterpreterContext<QueryBuilderElement> context)
             {
                 var x = args[0].Value;
-                var f1 = f;
                 string[] names;
 
                 // A missing argument means no names, and f receives an empty array rather than
@@ -166,7 +165,7 @@ namespace MQNLParser
                     names = ListModule.ToArray(list);
                 }
 
-                return (f1.Invoke(names));
+                return f.Invoke(names);
             }
         }
 
@@ -190,18 +189,12 @@ namespace MQNLParser
             public override QueryBuilderElement Evaluate(Argument[] args, RecursiveEval<QueryBuilderElement> eval, InterpreterContext<QueryBuilderElement> context)
             {
                 Tuple<int, int> rng;
-                var _args = args[0].Value;
-                rng = (Tuple<int, int>)((WebChemistry.MotiveQuery.Core.QueryBuilderValue)_args).Value;
-                // The subtraction tests whether Item2 equals -1, the value RangeAction stores when
-                // only one bound was written. For example, (5, -1) becomes AtomIdRange(5) and (5,
-                // 9) becomes AtomIdRange(5, 9).
-                switch (rng.Item2 - -1)
-                {
-                    case 0:
-                        return QueryBuilder.AtomIdRange(rng.Item1);
-                    default:
-                        return QueryBuilder.AtomIdRange(rng.Item1, rng.Item2);
-                }
+                rng = (Tuple<int, int>)((QueryBuilderValue)args[0].Value).Value;
+                // Item2 is -1, the value RangeAction stores when only one bound was written. For
+                // example, (5, -1) becomes AtomIdRange(5) and (5, 9) becomes AtomIdRange(5, 9).
+                if (rng.Item2 == -1)
+                    return QueryBuilder.AtomIdRange(rng.Item1);
+                return QueryBuilder.AtomIdRange(rng.Item1, rng.Item2);
             }
         }
 
@@ -248,14 +241,14 @@ namespace MQNLParser
             /// </summary>
             public override QueryBuilderElement Evaluate(Argument[] args, RecursiveEval<QueryBuilderElement> eval, InterpreterContext<QueryBuilderElement> context)
             {
-                var str = (QueryBuilderElement)args[0].Value;
+                var query = (QueryBuilderElement)args[0].Value;
                 var ctx = (BinderContext<QueryBuilderElement>)context;
                 var symbol = ctx.PopSymbol();
                 var body = (QueryBuilderElement)args[1].Value;
 
                 var lambda = new QueryBuilderLambdaBody(symbol, body);
 
-                return ExecuteIfQuery(str, lambda);
+                return ExecuteIfQuery(query, lambda);
             }
         }
 
@@ -310,8 +303,7 @@ namespace MQNLParser
                     return x >= y;
                 }
                 // Any other comparison name stops interpretation with an exception that names it.
-                string msg = string.Concat("Unknown function '" + f, "'");
-                throw new Exception(msg);
+                throw new Exception("Unknown function '" + f + "'");
             }
         }
 
@@ -365,28 +357,23 @@ namespace MQNLParser
             [CompilationArgumentCounts(new int[] { 1, 2 })]
             internal FSharpList<Tuple<TKey, TValue>> folder<TKey, TValue>(FSharpList<Tuple<TKey, TValue>> state, TKey x, TValue y)
             {
-                TunnelsAction @this = this;
                 // TailOrNull is null only on the empty list, so this test means the list is
                 // non-empty.
                 if (state.TailOrNull != null)
                 {
-                    FSharpList<Tuple<TKey, TValue>> tailOrNull = state;
-                    TKey forparams = tailOrNull.HeadOrDefault.Item1;
+                    TKey key = state.HeadOrDefault.Item1;
                     // Keys are compared with F# structural equality, so strings match by content
                     // and not by reference.
-                    if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<TKey>(x, forparams))
+                    if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<TKey>(x, key))
                     {
-                        FSharpList<Tuple<TKey, TValue>> item = tailOrNull.TailOrNull;
-                        return FSharpList<Tuple<TKey, TValue>>.Cons(new Tuple<TKey, TValue>(x, y), item);
+                        return FSharpList<Tuple<TKey, TValue>>.Cons(new Tuple<TKey, TValue>(x, y), state.TailOrNull);
                     }
                 }
                 if (state.TailOrNull == null)
                 {
                     return FSharpList<Tuple<TKey, TValue>>.Empty;
                 }
-                FSharpList<Tuple<TKey, TValue>> tailOrNulls = state;
-                FSharpList<Tuple<TKey, TValue>> tails = tailOrNulls.TailOrNull;
-                return FSharpList<Tuple<TKey, TValue>>.Cons(new Tuple<TKey, TValue>(tailOrNulls.HeadOrDefault.Item1, tailOrNulls.HeadOrDefault.Item2), @this.folder<TKey, TValue>(tails, x, y));
+                return FSharpList<Tuple<TKey, TValue>>.Cons(new Tuple<TKey, TValue>(state.HeadOrDefault.Item1, state.HeadOrDefault.Item2), this.folder<TKey, TValue>(state.TailOrNull, x, y));
             }
         }
 
@@ -472,9 +459,9 @@ namespace MQNLParser
             internal object Invoke(object arg1, object arg2)
             {
                 var value = new Tuple<object, object>(arg1, arg2);
-                var value1 = new QueryBuilderValue();
-                value1.Value = value;
-                return value1;
+                var res = new QueryBuilderValue();
+                res.Value = value;
+                return res;
             }
         }
 
@@ -482,9 +469,9 @@ namespace MQNLParser
         internal class AminoAcidsFunc : FSharpFunc<string, QueryBuilderElement>
         {
             internal AminoAcidsFunc() { }
-            public override QueryBuilderElement Invoke(string arg00)
+            public override QueryBuilderElement Invoke(string name)
             {
-                return QueryBuilder.AminoAcids(arg00);
+                return QueryBuilder.AminoAcids(name);
             }
         }
 
@@ -512,15 +499,13 @@ namespace MQNLParser
         [Serializable]
         internal partial class ParamFolderFunc : OptimizedClosures.FSharpFunc<FSharpList<Tuple<string, double>>, Tuple<string, double>, FSharpList<Tuple<string, double>>>
         {
-            public Actions.TunnelsAction @this;
+            public Actions.TunnelsAction action;
             /// <summary>
             /// Adapts the curried folder to the (state, pair) shape that ListModule.Fold expects.
             /// </summary>
-            public override FSharpList<Tuple<string, double>> Invoke(FSharpList<Tuple<string, double>> state, Tuple<string, double> tupledArg)
+            public override FSharpList<Tuple<string, double>> Invoke(FSharpList<Tuple<string, double>> state, Tuple<string, double> pair)
             {
-                string item = tupledArg.Item1;
-                double item1 = tupledArg.Item2;
-                return this.@this.folder<string, double>(state, item, item1);
+                return this.action.folder<string, double>(state, pair.Item1, pair.Item2);
             }
         }
 
@@ -539,9 +524,9 @@ namespace MQNLParser
         internal class AtomsFunc : FSharpFunc<string[], QueryBuilderElement>
         {
             internal AtomsFunc() { }
-            public override QueryBuilderElement Invoke(string[] arg00)
+            public override QueryBuilderElement Invoke(string[] names)
             {
-                return QueryBuilder.Atoms(arg00);
+                return QueryBuilder.Atoms(names);
             }
         }
 
@@ -549,9 +534,9 @@ namespace MQNLParser
         internal class ResiduesFunc : FSharpFunc<string[], QueryBuilderElement>
         {
             internal ResiduesFunc() { }
-            public override QueryBuilderElement Invoke(string[] arg00)
+            public override QueryBuilderElement Invoke(string[] names)
             {
-                return QueryBuilder.Residues(arg00);
+                return QueryBuilder.Residues(names);
             }
         }
 
