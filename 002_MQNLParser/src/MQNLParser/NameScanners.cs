@@ -18,7 +18,7 @@ public static partial class Scanners
 {
 // Keys and values are both lowercased, so lookups in Scan match regardless of the case used in the
 // atom table or the query.
-return ((Mercury.Nucleus.Collections.ListMultiDictionary<string, string>)scanner.data).Add(scanner.tl(k), scanner.tl(v));
+return scanner.data.Add(scanner.tl(k), scanner.tl(v));
 }
   internal static void AddAtom(MQNLParser.Scanners.AtomNameScanner scanner, global::FSharp.Data.Runtime.BaseTypes.XmlElement atom)
 {
@@ -83,7 +83,7 @@ foreach (Mercury.Scanning.Token token in tokens)
 // Lowered as tl lowers the stored keys, so a lookup matches under any culture.
 string tokval = this.tl(token.Value);
 System.Collections.Generic.IReadOnlyList<string> v = null;
-if (((Mercury.Nucleus.Collections.ListMultiDictionary<string, string>)this.data).TryGetValue(tokval, out v))
+if (this.data.TryGetValue(tokval, out v))
 {
 // One word can name several atoms, and each yields its own pair of rules, so the parse may be
 // ambiguous.

@@ -14,10 +14,8 @@ namespace MQNLParser
         /// </summary>
         internal static Mercury.Interpreting.ActionCall<T> UnpackIntegral<T>(Mercury.Interpreting.InterpreterAction<T> 
             iunpack, string x) where T : class {
-            var s = (Mercury.Interpreting.IFormalParameter)(
-            DeclOp.op_HatBarLess<T>(NumeralsData<T>.ev, 
-            (Mercury.Interpreting.IFormalParameter)
-            (new Mercury.Interpreting.VariableParameter(x))));
+            var s = DeclOp.op_HatBarLess<T>(NumeralsData<T>.ev, 
+            new Mercury.Interpreting.VariableParameter(x));
             var args = FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(s, FSharpList<Mercury.Interpreting.IFormalParameter>.Empty);
             return new Mercury.Interpreting.ActionCall<T>(iunpack, 
                 args);
@@ -29,10 +27,8 @@ namespace MQNLParser
         /// </summary>
         internal static Mercury.Interpreting.ActionCall<T> UnpackRational<T>(Mercury.Interpreting.InterpreterAction<T> 
             funpack, string x) where T : class {
-            var s = (Mercury.Interpreting.IFormalParameter)(
-            DeclOp.op_HatBarLess<T>(NumeralsData<T>.ev, 
-            (Mercury.Interpreting.IFormalParameter)
-            (new Mercury.Interpreting.VariableParameter(x))));
+            var s = DeclOp.op_HatBarLess<T>(NumeralsData<T>.ev, 
+            new Mercury.Interpreting.VariableParameter(x));
             var args = FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(s, FSharpList<Mercury.Interpreting.IFormalParameter>.Empty);
             return new Mercury.Interpreting.ActionCall<T>(funpack, 
                 args);
@@ -68,20 +64,20 @@ namespace MQNLParser
             var createhun = new ScaleUnitBuilder<T>(ipack);
             // The scale word is matched as a constant in the second slot, so this rule only fits
             // the two-child form of ntrm.
-            var lhshun = (Mercury.Interpreting.IElement)(new Mercury.Interpreting.Structure((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(ntrm))), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("u", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(term))), FSharpList<Mercury.Interpreting.IElement>.Empty))));
-            var rhshun = new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.mul, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons((Mercury.Interpreting.IFormalParameter)(Mercury.Interpreting.ConstantParameter.IntegralParameter(i)), FSharpList<Mercury.Interpreting.IFormalParameter>.Cons((Mercury.Interpreting.IFormalParameter)(UnpackIntegral(iunpack, "u")), FSharpList<Mercury.Interpreting.IFormalParameter>.Empty)));
+            var lhshun = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(ntrm)), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("u", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(term)), FSharpList<Mercury.Interpreting.IElement>.Empty)));
+            var rhshun = new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.mul, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(Mercury.Interpreting.ConstantParameter.IntegralParameter(i), FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(UnpackIntegral(iunpack, "u"), FSharpList<Mercury.Interpreting.IFormalParameter>.Empty)));
             var res = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>.InvokeFast<Mercury.Interpreting.RewriteRule<T>>(createhun, lhshun, rhshun);
 
             var creatett = new ScaleSumBuilder<T>(ipack);
             // The middle slot is a wildcard so the same pattern accepts both the "L_And" and the
             // "," separators from the grammar.
-            var lhstt = (Mercury.Interpreting.IElement)(new Mercury.Interpreting.Structure((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(ntrm))), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("x", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), 
-                FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Wildcard()), 
-                FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("y", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Empty)))));
+            var lhstt = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(ntrm)), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("x", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), 
+                FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Wildcard(), 
+                FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("y", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Empty))));
             var rhstt = new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.add, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(
-                (Mercury.Interpreting.IFormalParameter)(new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.mul, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons((Mercury.Interpreting.IFormalParameter)(Mercury.Interpreting.ConstantParameter.IntegralParameter(i)), FSharpList<Mercury.Interpreting.IFormalParameter>.Cons((Mercury.Interpreting.IFormalParameter)(UnpackIntegral(iunpack, "x")), FSharpList<Mercury.Interpreting.IFormalParameter>.Empty))
-                )), 
-                FSharpList<Mercury.Interpreting.IFormalParameter>.Cons((Mercury.Interpreting.IFormalParameter)(UnpackIntegral(iunpack, "y")), FSharpList<Mercury.Interpreting.IFormalParameter>.Empty)));
+                new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.mul, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(Mercury.Interpreting.ConstantParameter.IntegralParameter(i), FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(UnpackIntegral(iunpack, "x"), FSharpList<Mercury.Interpreting.IFormalParameter>.Empty))
+                ), 
+                FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(UnpackIntegral(iunpack, "y"), FSharpList<Mercury.Interpreting.IFormalParameter>.Empty)));
             var restt = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>.InvokeFast<Mercury.Interpreting.RewriteRule<T>>(creatett, lhstt, rhstt);
 
             return FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(res, FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(restt, FSharpList<Mercury.Interpreting.RewriteRule<T>>.Empty));
@@ -97,8 +93,8 @@ namespace MQNLParser
             var create = new FractionBuilder<T>(fpack);
             // The second child is an unnamed variable, so any of the singular or plural fraction
             // words matches it.
-            var lhs = (Mercury.Interpreting.IElement)(new Mercury.Interpreting.Structure((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(ntrm))), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("u", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable()), FSharpList<Mercury.Interpreting.IElement>.Empty))));
-            var rhs = new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.mul, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons((Mercury.Interpreting.IFormalParameter)(Mercury.Interpreting.ConstantParameter.RealParameter(d)), FSharpList<Mercury.Interpreting.IFormalParameter>.Cons((Mercury.Interpreting.IFormalParameter)(UnpackIntegral(iunpack, "u")), FSharpList<Mercury.Interpreting.IFormalParameter>.Empty)));
+            var lhs = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(ntrm)), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("u", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable(), FSharpList<Mercury.Interpreting.IElement>.Empty)));
+            var rhs = new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.mul, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(Mercury.Interpreting.ConstantParameter.RealParameter(d), FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(UnpackIntegral(iunpack, "u"), FSharpList<Mercury.Interpreting.IFormalParameter>.Empty)));
             var res = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>.InvokeFast<Mercury.Interpreting.RewriteRule<T>>(create, lhs, rhs);
 
             return FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(res, FSharpList<Mercury.Interpreting.RewriteRule<T>>.Empty);
@@ -128,7 +124,7 @@ namespace MQNLParser
             {
                 // Unboxing to int throws InvalidCastException unless the argument holds a boxed
                 // int exactly, so the "j" operand must reach this point as an integral value.
-                var i = (int)(System.Object)args [0].Value;
+                var i = (int)args [0].Value;
                 var x = (int)(System.Math.Log10 (i) + 1);
                 var y = (double)i;
                 double z;
@@ -478,8 +474,8 @@ namespace MQNLParser
 
                 // Integral
                 var ptx = new IntegralBuilder<T>(createintegralpack);
-                var lhsx = (Mercury.Interpreting.IElement)(new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
-                    "Integral")), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("s", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("n", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Empty))));
+                var lhsx = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
+                    "Integral")), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("s", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("n", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Empty)));
                 // Builds Integral(s, n) as s * n, both unpacked as ints. For example, "negative
                 // forty" gives -1 * 40 = -40.
                 var rhsx = new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.mul, FSharpList<Mercury.Interpreting.IFormalParameter>
@@ -490,8 +486,8 @@ namespace MQNLParser
 
                 // Rational
                 var ptr = new RationalBuilder<T>(createrationalpack);
-                var lhsr = (Mercury.Interpreting.IElement)(new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
-                    "Rational")), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("s", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("i", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Empty))));
+                var lhsr = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
+                    "Rational")), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("s", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("i", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Empty)));
                 // Builds the plain Rational(s, i) case as s * i, computed from ints but packed as
                 // a double. For example, "plus three" gives 3.0.
                 var rhsr = new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.mul, FSharpList<Mercury.Interpreting.IFormalParameter>
@@ -502,8 +498,8 @@ namespace MQNLParser
 
                 // Rational Decimal
                 var ptrd = new DecimalBuilder<T>(createrationalpack);
-                var lhsrd = (Mercury.Interpreting.IElement)(new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
-                    "Rational")), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("s", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("i", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol("point"))), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("j", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Empty))))));
+                var lhsrd = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
+                    "Rational")), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("s", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("i", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol("point")), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("j", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Empty)))));
                 // Builds s * (i + fraction(j)). For example, "two point five" with an empty sign
                 // gives 1 * (2 + 0.5) = 2.5, and "minus two point five" gives -1 * 2.5 = -2.5.
                 var rhsrd = new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.mul, FSharpList<Mercury.Interpreting.IFormalParameter>
@@ -517,8 +513,8 @@ namespace MQNLParser
 
                 // Rational Decimal Combinator
                 var ptj = new CombinedBuilder<T>(createrationalpack);
-                var lhsj = (Mercury.Interpreting.IElement)(new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
-                    "Rational")), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("s", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("i", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol("and"))), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("r", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Empty))))));
+                var lhsj = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
+                    "Rational")), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("s", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("i", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol("and")), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("r", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Empty)))));
                 // Builds s * (i + r), where r is already a real from a Tenths, Hundredths or
                 // Thousandths phrase. For example, "one and three tenths" gives 1 * (1 + 0.3) =
                 // 1.3. r is unpacked as a double and i as an int, so each operand must have been
@@ -532,8 +528,8 @@ namespace MQNLParser
 
                 // Tens
                 var ptt = new TensBuilder<T>(createintegralpack);
-                var lhst = (Mercury.Interpreting.IElement)(new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
-                    "@_Tens")), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("t", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol("-"))), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("u", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Empty)))));
+                var lhst = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
+                    "@_Tens")), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("t", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol("-")), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("u", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Empty))));
                 // Builds the hyphenated tens case as t + u. For example, "forty - two" gives 40 +
                 // 2 = 42. The bare L_Tens and L_Teens cases are handled by the pass-through and
                 // lexicon rules.
@@ -609,9 +605,7 @@ namespace MQNLParser
             /// </summary>
             internal static Mercury.Interpreting.InterpreterAction<T> FindAction(string s)
             {
-                var listcheck = NumeralsData<T>.acts;
-                var acheck = Microsoft.FSharp.Collections.SeqModule.Find<Mercury.Interpreting.InterpreterAction<T>>(new ActionNameMatch<T>(s), listcheck);
-                return acheck;
+                return Microsoft.FSharp.Collections.SeqModule.Find<Mercury.Interpreting.InterpreterAction<T>>(new ActionNameMatch<T>(s), NumeralsData<T>.acts);
             }
         }
     }
@@ -665,7 +659,7 @@ namespace MQNLParser
 
         internal T Invoke(int arg)
         {
-            return f.Invoke((object)arg);
+            return f.Invoke(arg);
         }
     }
 
@@ -685,7 +679,7 @@ namespace MQNLParser
         /// </summary>
         internal int Invoke(T arg)
         {
-            return (int)(System.Object)g.Invoke(arg);
+            return (int)g.Invoke(arg);
         }
     }
 
@@ -705,7 +699,7 @@ namespace MQNLParser
         /// </summary>
         internal T Invoke(double arg)
         {
-            return f.Invoke((object)arg);
+            return f.Invoke(arg);
         }
     }
 
@@ -725,7 +719,7 @@ namespace MQNLParser
         /// </summary>
         internal double Invoke(T arg)
         {
-            return (double)(System.Object)g.Invoke(arg);
+            return (double)g.Invoke(arg);
         }
     }
 
@@ -741,15 +735,13 @@ namespace MQNLParser
 
         public override Mercury.Interpreting.RewriteRule<T> Invoke(string s)
         {
-            var lhs = (Mercury.Interpreting.IElement)(new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(s)),
+            var lhs = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(s)),
                 FSharpList<Mercury.Interpreting.IElement>.Cons(
-                (Mercury.Interpreting.IElement)(new Mercury.Interpreting.Variable("x", Mercury.Syntax.SymbolType.Variable,
-                FSharpList<Mercury.Syntax.Symbol>.Empty)), FSharpList<Mercury.Interpreting.IElement>.Empty)));
-            var rhs = DeclOp.op_HatBarLess<T>(Numerals.NumeralsData<T>.ev, (Mercury.Interpreting.IFormalParameter)(
-                new Mercury.Interpreting.VariableParameter("x")));
-            // The cast succeeds because lhs is always built as a Structure just above.
-            var res = new Mercury.Interpreting.RewriteRule<T>((Mercury.Interpreting.Structure) lhs, rhs);
-            return res;
+                new Mercury.Interpreting.Variable("x", Mercury.Syntax.SymbolType.Variable,
+                FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Empty));
+            var rhs = DeclOp.op_HatBarLess<T>(Numerals.NumeralsData<T>.ev, 
+                new Mercury.Interpreting.VariableParameter("x"));
+            return new Mercury.Interpreting.RewriteRule<T>(lhs, rhs);
         }
     }
 
@@ -800,8 +792,8 @@ namespace MQNLParser
     }
 
     /// <summary>
-    /// Second step of a curried builder. It upcasts the ActionCall to IFormalParameter so that it
-    /// can serve as the packed rule body. The other *Applied classes below follow the same pattern.
+    /// Second step of a curried builder. It passes the ActionCall on as the packed rule body. The
+    /// other *Applied classes below follow the same pattern.
     /// </summary>
     [System.Serializable]
     internal class ScaleUnitApplied<T> :
@@ -815,7 +807,7 @@ namespace MQNLParser
         }
         public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
         {
-            return clo1.Invoke((Mercury.Interpreting.IFormalParameter)arg10);
+            return clo1.Invoke(arg10);
         }
     }
 
@@ -854,7 +846,7 @@ namespace MQNLParser
         }
         public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
         {
-            return clo1.Invoke((Mercury.Interpreting.IFormalParameter)arg10);
+            return clo1.Invoke(arg10);
         }
     }
 
@@ -888,7 +880,7 @@ namespace MQNLParser
         }
         public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
         {
-            return clo1.Invoke((Mercury.Interpreting.IFormalParameter)arg10);
+            return clo1.Invoke(arg10);
         }
     }
 
@@ -922,7 +914,7 @@ namespace MQNLParser
         }
         public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
         {
-            return clo1.Invoke((Mercury.Interpreting.IFormalParameter)arg10);
+            return clo1.Invoke(arg10);
         }
     }
 
@@ -965,11 +957,11 @@ namespace MQNLParser
             var term = tupledArg.Item1;
             var i = tupledArg.Item2;
             var create = new LexiconBuilder<T>(ipack);
-            var lhs = (Mercury.Interpreting.IElement)(new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
-                ntrm)), FSharpList<Mercury.Interpreting.IElement>.Cons((Mercury.Interpreting.IElement)(
-                new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(term))), FSharpList<Mercury.Interpreting.IElement>.Empty)));
+            var lhs = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
+                ntrm)), FSharpList<Mercury.Interpreting.IElement>.Cons(
+                new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(term)), FSharpList<Mercury.Interpreting.IElement>.Empty));
             var rhs = new Mercury.Interpreting.ActionCall<T>(Numerals.NumeralsData<T>.identity, FSharpList<
-                Mercury.Interpreting.IFormalParameter>.Cons((Mercury.Interpreting.IFormalParameter)(Mercury.Interpreting.ConstantParameter.IntegralParameter(i)), 
+                Mercury.Interpreting.IFormalParameter>.Cons(Mercury.Interpreting.ConstantParameter.IntegralParameter(i), 
                 FSharpList<Mercury.Interpreting.IFormalParameter>.Empty));
             var res = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>.InvokeFast<Mercury.Interpreting.RewriteRule<T>>(create, lhs, rhs);
             return res;
@@ -988,7 +980,7 @@ namespace MQNLParser
         }
         public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
         {
-            return clo1.Invoke((Mercury.Interpreting.IFormalParameter)arg10);
+            return clo1.Invoke(arg10);
         }
     }
 
@@ -1034,7 +1026,7 @@ namespace MQNLParser
         }
         public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
         {
-            return clo1.Invoke((Mercury.Interpreting.IFormalParameter)arg10);
+            return clo1.Invoke(arg10);
         }
     }
 
@@ -1066,7 +1058,7 @@ namespace MQNLParser
         }
         public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
         {
-            return clo1.Invoke((Mercury.Interpreting.IFormalParameter)arg10);
+            return clo1.Invoke(arg10);
         }
     }
 
@@ -1098,7 +1090,7 @@ namespace MQNLParser
         }
         public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
         {
-            return clo1.Invoke((Mercury.Interpreting.IFormalParameter)arg10);
+            return clo1.Invoke(arg10);
         }
     }
 
@@ -1130,7 +1122,7 @@ namespace MQNLParser
         }
         public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
         {
-            return clo1.Invoke((Mercury.Interpreting.IFormalParameter)arg10);
+            return clo1.Invoke(arg10);
         }
     }
 
@@ -1162,7 +1154,7 @@ namespace MQNLParser
         }
         public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
         {
-            return clo1.Invoke((Mercury.Interpreting.IFormalParameter)arg10);
+            return clo1.Invoke(arg10);
         }
     }
 
@@ -1194,7 +1186,7 @@ namespace MQNLParser
         }
         public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
         {
-            return clo1.Invoke((Mercury.Interpreting.IFormalParameter)arg10);
+            return clo1.Invoke(arg10);
         }
     }
 
@@ -1226,7 +1218,7 @@ namespace MQNLParser
         }
         public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
         {
-            return clo1.Invoke((Mercury.Interpreting.IFormalParameter)arg10);
+            return clo1.Invoke(arg10);
         }
     }
 
