@@ -61,26 +61,26 @@ namespace MQNLParser
         /// = 305, and "two million, five thousand" gives 1000000 * 2 + 5000 = 2005000.
         /// </summary>
         internal static FSharpList<Mercury.Interpreting.RewriteRule<T>> ScaleRules<T>(Mercury.Interpreting.InterpreterAction<T> ipack, Mercury.Interpreting.InterpreterAction<T> iunpack, string ntrm, string term, int i) where T : class {
-            var createhun = new ScaleUnitBuilder<T>(ipack);
+            var createunit = new ScaleUnitBuilder<T>(ipack);
             // The scale word is matched as a constant in the second slot, so this rule only fits
             // the two-child form of ntrm.
-            var lhshun = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(ntrm)), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("u", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(term)), FSharpList<Mercury.Interpreting.IElement>.Empty)));
-            var rhshun = new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.mul, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(Mercury.Interpreting.ConstantParameter.IntegralParameter(i), FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(UnpackIntegral(iunpack, "u"), FSharpList<Mercury.Interpreting.IFormalParameter>.Empty)));
-            var res = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>.InvokeFast<Mercury.Interpreting.RewriteRule<T>>(createhun, lhshun, rhshun);
+            var lhsunit = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(ntrm)), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("u", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(term)), FSharpList<Mercury.Interpreting.IElement>.Empty)));
+            var rhsunit = new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.mul, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(Mercury.Interpreting.ConstantParameter.IntegralParameter(i), FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(UnpackIntegral(iunpack, "u"), FSharpList<Mercury.Interpreting.IFormalParameter>.Empty)));
+            var resunit = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>.InvokeFast<Mercury.Interpreting.RewriteRule<T>>(createunit, lhsunit, rhsunit);
 
-            var creatett = new ScaleSumBuilder<T>(ipack);
+            var createsum = new ScaleSumBuilder<T>(ipack);
             // The middle slot is a wildcard so the same pattern accepts both the "L_And" and the
             // "," separators from the grammar.
-            var lhstt = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(ntrm)), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("x", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), 
+            var lhssum = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(ntrm)), FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("x", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), 
                 FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Wildcard(), 
                 FSharpList<Mercury.Interpreting.IElement>.Cons(new Mercury.Interpreting.Variable("y", Mercury.Syntax.SymbolType.Variable, FSharpList<Mercury.Syntax.Symbol>.Empty), FSharpList<Mercury.Interpreting.IElement>.Empty))));
-            var rhstt = new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.add, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(
+            var rhssum = new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.add, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(
                 new Mercury.Interpreting.ActionCall<T>(NumeralsData<T>.mul, FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(Mercury.Interpreting.ConstantParameter.IntegralParameter(i), FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(UnpackIntegral(iunpack, "x"), FSharpList<Mercury.Interpreting.IFormalParameter>.Empty))
                 ), 
                 FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(UnpackIntegral(iunpack, "y"), FSharpList<Mercury.Interpreting.IFormalParameter>.Empty)));
-            var restt = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>.InvokeFast<Mercury.Interpreting.RewriteRule<T>>(creatett, lhstt, rhstt);
+            var ressum = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>.InvokeFast<Mercury.Interpreting.RewriteRule<T>>(createsum, lhssum, rhssum);
 
-            return FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(res, FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(restt, FSharpList<Mercury.Interpreting.RewriteRule<T>>.Empty));
+            return FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(resunit, FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(ressum, FSharpList<Mercury.Interpreting.RewriteRule<T>>.Empty));
         }
 
         /// <summary>
@@ -423,54 +423,54 @@ namespace MQNLParser
                 var term = new EvalRule<T> (); 
 
                 // Positive Integral
-                var arg00 = new PositiveSignBuilder<T>(createintegralpack);
+                var ptp = new PositiveSignBuilder<T>(createintegralpack);
                 // The sign factor for "ε" and "plus" is 1. The sign is applied by multiplication
                 // rather than negation, so the same factor works for integral and rational rules.
-                var arg10 = new Mercury.Interpreting.ActionCall<T> (NumeralsData<T>.identity, 
+                var rhsp = new Mercury.Interpreting.ActionCall<T> (NumeralsData<T>.identity, 
                     FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(
                     Mercury.Interpreting.ConstantParameter.IntegralParameter (1), 
                     FSharpList<Mercury.Interpreting.IFormalParameter>.Empty));
                 // This pattern lists the exact symbols ε and plus, while the negative rule below
                 // uses a wildcard. The wildcard therefore also matches "minus" and "negative", and
                 // it also covers the symbols this rule lists.
-                var applic = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>
-                    .InvokeFast<Mercury.Interpreting.RewriteRule<T>>(arg00, new Mercury.Interpreting.Structure(
+                var resp = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>
+                    .InvokeFast<Mercury.Interpreting.RewriteRule<T>>(ptp, new Mercury.Interpreting.Structure(
                 new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
                 "L_Sign")), FSharpList<Mercury.Interpreting.IElement>.Cons(
                 new Mercury.Interpreting.Constant(Microsoft.FSharp.Collections.ListModule.
                 Map<string, Mercury.Syntax.Symbol> (new ToSymbol(), 
                 FSharpList<string>.Cons ("ε", FSharpList<string>.Cons ("plus", 
                 FSharpList<string>.Empty)))), FSharpList<Mercury.Interpreting.IElement>.Empty)), 
-                arg10);
+                rhsp);
 
                 // Negative Integral
-                var arg0n = new NegativeSignBuilder<T>(createintegralpack);
+                var ptn = new NegativeSignBuilder<T>(createintegralpack);
                 // The sign factor is -1. For example, "minus seven" gives -1 * 7 = -7.
-                var arg1n = new Mercury.Interpreting.ActionCall<T> (NumeralsData<T>.identity, 
+                var rhsn = new Mercury.Interpreting.ActionCall<T> (NumeralsData<T>.identity, 
                     FSharpList<Mercury.Interpreting.IFormalParameter>.Cons(
                     Mercury.Interpreting.ConstantParameter.IntegralParameter (-1), 
                     FSharpList<Mercury.Interpreting.IFormalParameter>.Empty));
-                var appeln = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>
-                    .InvokeFast<Mercury.Interpreting.RewriteRule<T>>(arg0n, new Mercury.Interpreting.Structure (
+                var resn = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>
+                    .InvokeFast<Mercury.Interpreting.RewriteRule<T>>(ptn, new Mercury.Interpreting.Structure (
                     new Mercury.Interpreting.Constant (new Mercury.Syntax.Symbol (
                     "L_Sign")), FSharpList<Mercury.Interpreting.IElement>.Cons (
                     new Mercury.Interpreting.Wildcard (), FSharpList<Mercury.Interpreting.IElement>.
-                    Empty)), arg1n);
+                    Empty)), rhsn);
 
                 // Hundreds Unit
-                var z00 = new UnitBuilder<T>(createintegralpack);
+                var ptu = new UnitBuilder<T>(createintegralpack);
                 // An empty L_Unit counts as 1, so a bare scale word can stand alone. For example,
                 // "hundred" gives 100 * 1 = 100 through the X_Hundreds rule.
-                var z10 = new Mercury.Interpreting.ActionCall<T> (NumeralsData<T>.identity, 
+                var rhsu = new Mercury.Interpreting.ActionCall<T> (NumeralsData<T>.identity, 
                     FSharpList<Mercury.Interpreting.IFormalParameter>.Cons (
                     Mercury.Interpreting.ConstantParameter.IntegralParameter (1), 
                     FSharpList<Mercury.Interpreting.IFormalParameter>.Empty));
-                var zz1 = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>
-                    .InvokeFast<Mercury.Interpreting.RewriteRule<T>>(z00, new Mercury.Interpreting.Structure (
+                var resu = FSharpFunc<Mercury.Interpreting.IElement, Mercury.Interpreting.ActionCall<T>>
+                    .InvokeFast<Mercury.Interpreting.RewriteRule<T>>(ptu, new Mercury.Interpreting.Structure (
                     new Mercury.Interpreting.Constant (new Mercury.Syntax.Symbol (
                     "L_Unit")), FSharpList<Mercury.Interpreting.IElement>.Cons (
                     new Mercury.Interpreting.Wildcard (), FSharpList<Mercury.Interpreting.IElement>.
-                    Empty)), z10);
+                    Empty)), rhsu);
 
                 // Integral
                 var ptx = new IntegralBuilder<T>(createintegralpack);
@@ -541,9 +541,9 @@ namespace MQNLParser
 
                 // These are the fixed rules. The final list keeps this order, followed by the
                 // generated groups in the order listed below.
-                var resstech = FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(applic, 
-                    FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(appeln, 
-                    FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(zz1, 
+                var fixedrules = FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(resp, 
+                    FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(resn, 
+                    FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(resu, 
                     FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(resx, 
                     FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(resr, 
                     FSharpList<Mercury.Interpreting.RewriteRule<T>>.Cons(resrd, 
@@ -580,7 +580,7 @@ namespace MQNLParser
                 var tensspkg = LexiconRules(createintegralpack, "L_Tens", tenslist);
 
                 var resstack = FSharpList<FSharpList<Mercury.Interpreting.RewriteRule<T>>>
-                    .Cons(resstech, FSharpList<FSharpList<Mercury.Interpreting.RewriteRule<T>>>
+                    .Cons(fixedrules, FSharpList<FSharpList<Mercury.Interpreting.RewriteRule<T>>>
                     .Cons(allrules, FSharpList<FSharpList<Mercury.Interpreting.RewriteRule<T>>>
                     .Cons(hundredsspkg, FSharpList<FSharpList<Mercury.Interpreting.RewriteRule<T>>>
                     .Cons(thousandsspkg, FSharpList<FSharpList<Mercury.Interpreting.RewriteRule<T>>>
@@ -800,14 +800,14 @@ namespace MQNLParser
         FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> where T : class
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1;
+        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule;
 
-        internal ScaleUnitApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1) {
-            this.clo1 = clo1;
+        internal ScaleUnitApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule) {
+            this.packRule = packRule;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> body)
         {
-            return clo1.Invoke(arg10);
+            return packRule.Invoke(body);
         }
     }
 
@@ -827,9 +827,9 @@ namespace MQNLParser
             this.ipack = ipack;
         }
         public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(
-            Mercury.Interpreting.IElement arg00)
+            Mercury.Interpreting.IElement pattern)
         {
-            var res = Numerals.PackIntegralRule(ipack, arg00);
+            var res = Numerals.PackIntegralRule(ipack, pattern);
             return new ScaleUnitApplied<T>(res);
         }
     }
@@ -839,14 +839,14 @@ namespace MQNLParser
         FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> where T : class
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1;
+        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule;
 
-        internal ScaleSumApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1) {
-            this.clo1 = clo1;
+        internal ScaleSumApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule) {
+            this.packRule = packRule;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> body)
         {
-            return clo1.Invoke(arg10);
+            return packRule.Invoke(body);
         }
     }
 
@@ -861,9 +861,9 @@ namespace MQNLParser
             this.ipack = ipack;
         }
         public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(
-            Mercury.Interpreting.IElement arg00)
+            Mercury.Interpreting.IElement pattern)
         {
-            var res = Numerals.PackIntegralRule(ipack, arg00);
+            var res = Numerals.PackIntegralRule(ipack, pattern);
             return new ScaleSumApplied<T>(res);
         }
     }
@@ -873,14 +873,14 @@ namespace MQNLParser
         FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> where T : class
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1;
+        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule;
 
-        internal FractionApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1) {
-            this.clo1 = clo1;
+        internal FractionApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule) {
+            this.packRule = packRule;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> body)
         {
-            return clo1.Invoke(arg10);
+            return packRule.Invoke(body);
         }
     }
 
@@ -895,9 +895,9 @@ namespace MQNLParser
             this.fpack = fpack;
         }
         public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(
-            Mercury.Interpreting.IElement arg00)
+            Mercury.Interpreting.IElement pattern)
         {
-            var res = Numerals.PackRationalRule(fpack, arg00);
+            var res = Numerals.PackRationalRule(fpack, pattern);
             return new FractionApplied<T>(res);
         }
     }
@@ -907,14 +907,14 @@ namespace MQNLParser
         FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> where T : class
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1;
+        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule;
 
-        internal LexiconApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1) {
-            this.clo1 = clo1;
+        internal LexiconApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule) {
+            this.packRule = packRule;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> body)
         {
-            return clo1.Invoke(arg10);
+            return packRule.Invoke(body);
         }
     }
 
@@ -929,9 +929,9 @@ namespace MQNLParser
             this.ipack = ipack;
         }
         public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(
-            Mercury.Interpreting.IElement arg00)
+            Mercury.Interpreting.IElement pattern)
         {
-            var res = Numerals.PackIntegralRule(ipack, arg00);
+            var res = Numerals.PackIntegralRule(ipack, pattern);
             return new LexiconApplied<T>(res);
         }
     }
@@ -952,10 +952,10 @@ namespace MQNLParser
             this.ipack = ipack;
             this.ntrm = ntrm;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Tuple<string, int> tupledArg)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Tuple<string, int> entry)
         {
-            var term = tupledArg.Item1;
-            var i = tupledArg.Item2;
+            var term = entry.Item1;
+            var i = entry.Item2;
             var create = new LexiconBuilder<T>(ipack);
             var lhs = new Mercury.Interpreting.Structure(new Mercury.Interpreting.Constant(new Mercury.Syntax.Symbol(
                 ntrm)), FSharpList<Mercury.Interpreting.IElement>.Cons(
@@ -973,14 +973,14 @@ namespace MQNLParser
         FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> where T : class
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1;
+        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule;
 
-        internal PositiveSignApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1) {
-            this.clo1 = clo1;
+        internal PositiveSignApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule) {
+            this.packRule = packRule;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> body)
         {
-            return clo1.Invoke(arg10);
+            return packRule.Invoke(body);
         }
     }
 
@@ -993,9 +993,9 @@ namespace MQNLParser
         internal PositiveSignBuilder(Mercury.Interpreting.InterpreterAction<T> ipack) {
             this.ipack = ipack;
         }
-        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement arg00)
+        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement pattern)
         {
-            var res = Numerals.PackIntegralRule(ipack, arg00);
+            var res = Numerals.PackIntegralRule(ipack, pattern);
             return new PositiveSignApplied<T>(res);
         }
     }
@@ -1019,14 +1019,14 @@ namespace MQNLParser
         FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> where T : class
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1;
+        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule;
 
-        internal NegativeSignApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1) {
-            this.clo1 = clo1;
+        internal NegativeSignApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule) {
+            this.packRule = packRule;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> body)
         {
-            return clo1.Invoke(arg10);
+            return packRule.Invoke(body);
         }
     }
 
@@ -1039,9 +1039,9 @@ namespace MQNLParser
         internal NegativeSignBuilder(Mercury.Interpreting.InterpreterAction<T> ipack) {
             this.ipack = ipack;
         }
-        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement arg00)
+        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement pattern)
         {
-            var res = Numerals.PackIntegralRule(ipack, arg00);
+            var res = Numerals.PackIntegralRule(ipack, pattern);
             return new NegativeSignApplied<T>(res);
         }
     }
@@ -1051,14 +1051,14 @@ namespace MQNLParser
         FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> where T : class
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1;
+        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule;
 
-        internal UnitApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1) {
-            this.clo1 = clo1;
+        internal UnitApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule) {
+            this.packRule = packRule;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> body)
         {
-            return clo1.Invoke(arg10);
+            return packRule.Invoke(body);
         }
     }
 
@@ -1071,9 +1071,9 @@ namespace MQNLParser
         internal UnitBuilder(Mercury.Interpreting.InterpreterAction<T> ipack) {
             this.ipack = ipack;
         }
-        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement arg00)
+        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement pattern)
         {
-            var res = Numerals.PackIntegralRule(ipack, arg00);
+            var res = Numerals.PackIntegralRule(ipack, pattern);
             return new UnitApplied<T>(res);
         }
     }
@@ -1083,14 +1083,14 @@ namespace MQNLParser
         FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> where T : class
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1;
+        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule;
 
-        internal IntegralApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1) {
-            this.clo1 = clo1;
+        internal IntegralApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule) {
+            this.packRule = packRule;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> body)
         {
-            return clo1.Invoke(arg10);
+            return packRule.Invoke(body);
         }
     }
 
@@ -1103,9 +1103,9 @@ namespace MQNLParser
         internal IntegralBuilder(Mercury.Interpreting.InterpreterAction<T> ipack) {
             this.ipack = ipack;
         }
-        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement arg00)
+        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement pattern)
         {
-            var res = Numerals.PackIntegralRule(ipack, arg00);
+            var res = Numerals.PackIntegralRule(ipack, pattern);
             return new IntegralApplied<T>(res);
         }
     }
@@ -1115,14 +1115,14 @@ namespace MQNLParser
         FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> where T : class
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1;
+        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule;
 
-        internal RationalApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1) {
-            this.clo1 = clo1;
+        internal RationalApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule) {
+            this.packRule = packRule;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> body)
         {
-            return clo1.Invoke(arg10);
+            return packRule.Invoke(body);
         }
     }
 
@@ -1135,9 +1135,9 @@ namespace MQNLParser
         internal RationalBuilder(Mercury.Interpreting.InterpreterAction<T> fpack) {
             this.fpack = fpack;
         }
-        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement arg00)
+        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement pattern)
         {
-            var res = Numerals.PackRationalRule(fpack, arg00);
+            var res = Numerals.PackRationalRule(fpack, pattern);
             return new RationalApplied<T>(res);
         }
     }
@@ -1147,14 +1147,14 @@ namespace MQNLParser
         FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> where T : class
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1;
+        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule;
 
-        internal DecimalApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1) {
-            this.clo1 = clo1;
+        internal DecimalApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule) {
+            this.packRule = packRule;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> body)
         {
-            return clo1.Invoke(arg10);
+            return packRule.Invoke(body);
         }
     }
 
@@ -1167,9 +1167,9 @@ namespace MQNLParser
         internal DecimalBuilder(Mercury.Interpreting.InterpreterAction<T> fpack) {
             this.fpack = fpack;
         }
-        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement arg00)
+        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement pattern)
         {
-            var res = Numerals.PackRationalRule(fpack, arg00);
+            var res = Numerals.PackRationalRule(fpack, pattern);
             return new DecimalApplied<T>(res);
         }
     }
@@ -1179,14 +1179,14 @@ namespace MQNLParser
         FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> where T : class
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1;
+        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule;
 
-        internal CombinedApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1) {
-            this.clo1 = clo1;
+        internal CombinedApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule) {
+            this.packRule = packRule;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> body)
         {
-            return clo1.Invoke(arg10);
+            return packRule.Invoke(body);
         }
     }
 
@@ -1199,9 +1199,9 @@ namespace MQNLParser
         internal CombinedBuilder(Mercury.Interpreting.InterpreterAction<T> fpack) {
             this.fpack = fpack;
         }
-        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement arg00)
+        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement pattern)
         {
-            var res = Numerals.PackRationalRule(fpack, arg00);
+            var res = Numerals.PackRationalRule(fpack, pattern);
             return new CombinedApplied<T>(res);
         }
     }
@@ -1211,14 +1211,14 @@ namespace MQNLParser
         FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> where T : class
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1;
+        public FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule;
 
-        internal TensApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> clo1) {
-            this.clo1 = clo1;
+        internal TensApplied(FSharpFunc<Mercury.Interpreting.IFormalParameter, Mercury.Interpreting.RewriteRule<T>> packRule) {
+            this.packRule = packRule;
         }
-        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> arg10)
+        public override Mercury.Interpreting.RewriteRule<T> Invoke(Mercury.Interpreting.ActionCall<T> body)
         {
-            return clo1.Invoke(arg10);
+            return packRule.Invoke(body);
         }
     }
 
@@ -1231,9 +1231,9 @@ namespace MQNLParser
         internal TensBuilder(Mercury.Interpreting.InterpreterAction<T> ipack) {
             this.ipack = ipack;
         }
-        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement arg00)
+        public override FSharpFunc<Mercury.Interpreting.ActionCall<T>, Mercury.Interpreting.RewriteRule<T>> Invoke(Mercury.Interpreting.IElement pattern)
         {
-            var res = Numerals.PackIntegralRule(ipack, arg00);
+            var res = Numerals.PackIntegralRule(ipack, pattern);
             return new TensApplied<T>(res);
         }
     }
